@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Unity;
+using Unity.Lifetime;
 using Unity.Resolution;
 
 namespace ObsaDex.DependencyInjection
@@ -48,13 +49,13 @@ namespace ObsaDex.DependencyInjection
         {
             // A null lifetime manager throws when its wrapped manager is read, before
             // registration.
-            _unityContainer.RegisterType<TFrom, TTo>(lifetimeManager._backing, injectionMembers.Select(member => member._backing).ToArray());
+            _unityContainer.RegisterType<TFrom, TTo>((ITypeLifetimeManager)lifetimeManager._backing, injectionMembers.Select(member => member._backing).ToArray());
         }
 
         public void RegisterType<TFrom, TTo>(string name, UnityLifetimeManagerAdapter lifetimeManager, params UnityInjectionMemberAdapter[] injectionMembers)
             where TTo : TFrom
         {
-            _unityContainer.RegisterType<TFrom, TTo>(name, lifetimeManager._backing, injectionMembers.Select(member => member._backing).ToArray());
+            _unityContainer.RegisterType<TFrom, TTo>(name, (ITypeLifetimeManager)lifetimeManager._backing, injectionMembers.Select(member => member._backing).ToArray());
         }
 
         public T Resolve<T>()
@@ -75,7 +76,7 @@ namespace ObsaDex.DependencyInjection
 
         public object Resolve(Type t, string name)
         {
-            return _unityContainer.Resolve(t, name, new ResolverOverride[] { });
+            return ((IUnityContainer)_unityContainer).Resolve(t, name, new ResolverOverride[] { });
         }
 
         public IEnumerable<object> ResolveAll(Type t)

@@ -1,4 +1,4 @@
-using Unity.Registration;
+using Unity.Injection;
 
 namespace ObsaDex.DependencyInjection
 {
