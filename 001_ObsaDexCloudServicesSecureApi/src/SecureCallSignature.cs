@@ -30,7 +30,7 @@ namespace ObsaDex.CloudServices.SecureApi
 		public static bool VerifyCallSignature(string hash, string publicKey, string secretKey, string method, string path, string queryString)
 		{
 			string generatedHash = GetCallSignature(publicKey, secretKey, method, path, queryString);
-			return hash == generatedHash;
+			return hash != null && CryptographicOperations.FixedTimeEquals(Encoding.UTF8.GetBytes(hash), Encoding.UTF8.GetBytes(generatedHash));
 		}
 
 		/// <summary>
@@ -75,12 +75,12 @@ namespace ObsaDex.CloudServices.SecureApi
 			string[] keyValues = queryString.Split('&');
 			foreach (var keyValuePair in keyValues)
 			{
-				string[] keyAndValue = keyValuePair.Split('=');
-				if (keyAndValue.Length > 1)
+				string[] keyAndValue = keyValuePair.Split('=', 2);
+				if (keyValuePair.Trim('?', ' ').Length > 0)
 				{
 					string key = keyAndValue[0].Trim('?', ' ');
 					key = Uri.UnescapeDataString(key);
-					string value = keyAndValue[1].Trim();
+					string value = keyAndValue.Length > 1 ? keyAndValue[1].Trim() : string.Empty;
 					value = Uri.UnescapeDataString(value);
 					nvc.Add(key, value);
 				}
@@ -94,7 +94,7 @@ namespace ObsaDex.CloudServices.SecureApi
 			byte[] rawHash;
 			using (HMACSHA1 hasher = new HMACSHA1(enc.GetBytes(secretKey)))
 			{
-				rawHash = hasher.ComputeHash(enc.GetBytes(toHash));
+				rawHash = hasher.ComputeHash(Encoding.UTF8.GetBytes(toHash));
 			}
 			return Convert.ToBase64String(rawHash);
 		}

@@ -23,7 +23,7 @@ namespace ObsaDex.CloudServices.SecureApi
 		public static bool VerifyCallSignature(string hash, string deviceId, string secretKey)
 		{
 			string generatedHash = GetCallSignature(deviceId, secretKey);
-			return hash == generatedHash;
+			return hash != null && CryptographicOperations.FixedTimeEquals(Encoding.UTF8.GetBytes(hash), Encoding.UTF8.GetBytes(generatedHash));
 		}
 
 		/// <summary>

@@ -32,10 +32,13 @@ namespace ObsaDex.Tests
 		}
 
 		[Fact]
-		public void QueryParsingSignsEmptyQueryAndSkipsPairsWithoutValue()
+		public void QueryParsingSignsEmptyQueryAndEveryPartOfEachPair()
 		{
 			Assert.Equal("xE0aIcgpg0oej+tR2O9HB5w8Mj8=", SecureCallSignature.GetCallSignature("pub", "secret", "GET", "/", ""));
-			Assert.Equal(ItemsSignature, SecureCallSignature.GetCallSignature("pub", "secret", "GET", "/api/items", "b=2&flag&a=1%20x"));
+			Assert.Equal(ItemsSignature, SecureCallSignature.GetCallSignature("pub", "secret", "GET", "/api/items", "b=2&&a=1%20x&"));
+			Assert.NotEqual(ItemsSignature, SecureCallSignature.GetCallSignature("pub", "secret", "GET", "/api/items", "b=2&flag&a=1%20x"));
+			Assert.NotEqual(SecureCallSignature.GetCallSignature("pub", "secret", "GET", "/", "a=1=2"), SecureCallSignature.GetCallSignature("pub", "secret", "GET", "/", "a=1=3"));
+			Assert.NotEqual(SecureCallSignature.GetCallSignature("pub", "secret", "GET", "/", "q=%C3%A9"), SecureCallSignature.GetCallSignature("pub", "secret", "GET", "/", "q=%C3%BC"));
 		}
 	}
 }
