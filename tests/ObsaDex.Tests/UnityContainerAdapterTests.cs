@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using ObsaDex.DependencyInjection;
 using Unity;
 using Xunit;
@@ -104,6 +105,18 @@ namespace ObsaDex.Tests
             manager.Dispose();
             manager.Dispose();
             Assert.Equal(1, managed.Disposals);
+
+            // An adapter dropped after registering is finalized without disposing what the container still holds.
+            using var third = new UnityContainerAdapter();
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            static void RegisterWithDroppedAdapter(UnityContainerAdapter container) =>
+                container.RegisterType<IService, Service>(new UnityContainerControlledLifetimeManager());
+            RegisterWithDroppedAdapter(third);
+            var kept = (Service)third.Resolve<IService>();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Equal(0, kept.Disposals);
+            Assert.Same(kept, third.Resolve<IService>());
         }
 
         [Fact]

@@ -19,12 +19,12 @@ namespace ObsaDex.DependencyInjection
         private bool _disposed = false;
 
         /// <summary>
-        /// The _disposed flag means the backing manager is disposed at most once, whether Dispose
-        /// or the finalizer runs first.
+        /// The _disposed flag means the backing manager is disposed at most once, and only through
+        /// Dispose: the finalizer leaves it to the container that still holds it.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
-            if (!_disposed)
+            if (disposing && !_disposed)
             {
                 _disposableBacking.Dispose();
                 _disposed = true;
