@@ -8,9 +8,9 @@ namespace System.Runtime.CompilerServices
 		/// <summary>
 		/// Applied once per module; the argument is stored unchanged and read back through Version.
 		/// </summary>
-		public RefSafetyRulesAttribute(int a)
+		public RefSafetyRulesAttribute(int version)
         {
-			this.Version = a;
+			this.Version = version;
         }
 	}
 }
