@@ -44,8 +44,7 @@ namespace ObsaDex.CloudServices.SecureApi
 		{
 			using (var hasher = new SHA1CryptoServiceProvider())
 			{
-				string rawHash = StringHash(toHash, hasher);
-				return rawHash;
+				return StringHash(toHash, hasher);
 			}
 		}
 
